@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class GroundChecker : MonoBehaviour {
+	AudioSource myAudioSource;
+	public AudioClip PoofSound;
+	public static bool ReadyToPlay; 
+	public GameObject gameController;
+	// Use this for initialization
+	void Start () {
+		myAudioSource = GetComponent<AudioSource> ();
+		ReadyToPlay = false;
+	}
+
+	// Update is called once per frame
+	void Update () {
+	}
+
+	void OnCollisionEnter2D(Collision2D coll){
+		if (coll.gameObject.tag == "Ground") {
+			myAudioSource.Stop ();
+			myAudioSource.PlayOneShot (PoofSound);
+			GetComponent<Animator> ().SetBool ("Grounded", true);
+			// The menu opens half a second after landing; ReadyTrigger then disables this
+			// component, so it runs only once.
+			Invoke("ReadyTrigger", 0.5f);
+		}
+	}
+
+	void ReadyTrigger(){
+		gameController.GetComponent<MainScript>().GUImenu ("Main Menu");
+		CancelInvoke ("ReadyTrigger");
+		gameObject.GetComponent<GroundChecker> ().enabled = false;
+	}
+}
