@@ -27,7 +27,7 @@ public class GroundChecker : MonoBehaviour {
 	}
 
 	void ReadyTrigger(){
-		gameController.GetComponent<MainScript>().GUImenu ("Main Menu");
+		gameController.GetComponent<MainScript>().ReadyToStart ();
 		CancelInvoke ("ReadyTrigger");
 		gameObject.GetComponent<GroundChecker> ().enabled = false;
 	}

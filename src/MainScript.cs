@@ -202,7 +202,7 @@ public class MainScript : MonoBehaviour {
 	}
 	public void UnsetPause(){
 		Time.timeScale = timeScaleWas;
-		uiPauseScreen.SetActive (true);
+		uiPauseScreen.SetActive (false);
 		uiPauseButton.SetActive (true);
 		myAudioSource.UnPause ();
 	}

@@ -50,8 +50,9 @@ public class Store2 : MonoBehaviour {
 
     public void PurchaseExtraLife()
     {
-        // This checks the balance cached by the last UpdateShopInfo. Gems spent elsewhere since
-        // then are not seen until the next refresh.
+        // The saved balance is read first, so gems spent or earned elsewhere since the last
+        // refresh count.
+        UpdateShopInfo();
         if(balance >= priceLife)
             {
                 SPlayerPrefs.SetInt("Gems", balance - priceLife);
