@@ -122,7 +122,7 @@ namespace UnityEngine {
 	/// The host's side of the engine: the scene, its builder and the player loop.
 	/// </summary>
 	public static class Engine {
-		public class Invocation { public MonoBehaviour target; public string method; public float time; }
+		internal class Invocation { public MonoBehaviour target; public string method; public float time; }
 
 		public static readonly List<GameObject> objects = new List<GameObject> ();
 		internal static readonly List<Invocation> invokes = new List<Invocation> ();
