@@ -37,7 +37,7 @@ public static class Host {
 			break;
 		case "hit":
 		case "leave":
-			GameObject a = words.Length == 3 ? Active (words[1]) : null, b = words.Length == 3 ? Active (words[2]) : null;
+			GameObject a = words.Length == 3 ? GameObject.Find (words[1]) : null, b = words.Length == 3 ? GameObject.Find (words[2]) : null;
 			if (a == null || b == null) {
 				goto default;
 			}
@@ -55,10 +55,6 @@ public static class Host {
 			Console.WriteLine ("unknown command or name: " + line);
 			break;
 		}
-	}
-
-	static GameObject Active (string name) {
-		return Engine.objects.FirstOrDefault (o => o.activeInHierarchy && o.name == name);
 	}
 
 	/// <summary>Trigger messages where either collider is a trigger, else collision messages.</summary>
@@ -92,7 +88,7 @@ public static class Host {
 
 	/// <summary>The active canvas, each active text and control, and the objects in the world.</summary>
 	static void Show () {
-		Console.WriteLine ("canvas: " + (Scene.canvases.FirstOrDefault (c => Active (c + " Canvas") != null) ?? "none"));
+		Console.WriteLine ("canvas: " + (Scene.canvases.FirstOrDefault (c => GameObject.Find (c + " Canvas") != null) ?? "none"));
 		foreach (GameObject obj in Engine.objects.Where (o => o.activeInHierarchy && o.GetComponent<Text> () != null)) {
 			Selectable control = obj.GetComponent<Selectable> ();
 			Toggle toggle = control as Toggle;
