@@ -9,7 +9,7 @@ public class Boxus : MonoBehaviour {
 		myAudioSource = GetComponent<AudioSource> ();
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 		// Pitch follows the time scale, so sound slows with the game and stops at zero during
 		// pause.
 		myAudioSource.pitch = Time.timeScale;

@@ -16,7 +16,7 @@ public class GroundChecker : MonoBehaviour {
 	}
 
 	void OnCollisionEnter2D(Collision2D coll){
-		if (coll.gameObject.tag == "Ground") {
+		if (enabled && coll.gameObject.tag == "Ground") {
 			myAudioSource.Stop ();
 			myAudioSource.PlayOneShot (PoofSound);
 			GetComponent<Animator> ().SetBool ("Grounded", true);

@@ -143,7 +143,7 @@ public class MainScript : MonoBehaviour {
 
 			TimeDiff =  SPlayerPrefs.GetInt ("NextGiftWillBeAt")-(int)(System.DateTime.UtcNow-new System.DateTime(2015,1,1)).TotalSeconds;
 			// Hours:minutes with minutes rounded up, e.g. 3661 s left gives "01:02".
-			uiGetPresentButtonText.text = GetComponent<xmlReader> ().NextGift+(TimeDiff/3600).ToString ("00") +":"+((TimeDiff % 3600 / 60)+1).ToString ("00");
+			uiGetPresentButtonText.text = GetComponent<xmlReader> ().NextGift+((TimeDiff+59)/3600).ToString ("00") +":"+((TimeDiff+59) % 3600 / 60).ToString ("00");
 		}
 		float diff=megaGemTimer-Time.time;
 		if (diff > 0) {
@@ -348,7 +348,7 @@ public class MainScript : MonoBehaviour {
 		if (readyToStart) {
 			Advertisement.allowPrecache = true; 
 			if(!Advertisement.isInitialized) {
-				Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID", true); 
+				Advertisement.Initialize ("YOUR_UNITY_ADS_GAME_ID", adTestMode); 
 			}
 			uiTapTiFlip.SetActive (true);
 			playerObject.GetComponent<TapToFlipController> ().enabled = true;

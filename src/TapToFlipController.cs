@@ -75,7 +75,8 @@ public class TapToFlipController : MonoBehaviour
         SPlayerPrefs.SetInt("ExtraLifes", 0);
         uiLifes.GetComponent<UnityEngine.UI.Text>().text = "x " + lifes;
 
-		// Scales speed by aspect ratio relative to 4:3, so 16:9 gives 6 * 1.33 = 8.
+		// Scales speed by width/height relative to 3:4, as Rock and Spawn do: 3:4 keeps 6, 16:9 gives
+		// 6 * 2.37 = 14.2.
 		maxSpeed = maxSpeed * 4/3 * Screen.width / Screen.height;
         myRigidBody = GetComponent<Rigidbody2D>();
         myAnimator = GetComponent<Animator>();
@@ -98,7 +99,7 @@ public class TapToFlipController : MonoBehaviour
         for (int i = 0; i < Input.touchCount; ++i) {
             // One flip per new touch; touches over UI elements are ignored so buttons don't turn
             // the player.
-            if (Input.touchCount > 0 && Input.GetTouch(i).phase == TouchPhase.Began && !isDead && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(i)) {
+            if (Input.touchCount > 0 && Input.GetTouch(i).phase == TouchPhase.Began && !isDead && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId)) {
                 Flip();
 
                 if (facingRight) {

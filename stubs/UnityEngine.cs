@@ -251,6 +251,7 @@ namespace UnityEngine {
 
 	public struct Touch {
 		public TouchPhase phase;
+		public int fingerId;
 	}
 
 	/// <summary>A tap from the host is one new touch and a left click, both for one step.</summary>
