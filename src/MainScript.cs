@@ -48,7 +48,7 @@ public class MainScript : MonoBehaviour {
 
 	void Start () {
 		OnLogin ();
-		// Overrides the field default of 1; anything spawned before CalculateHarness runs falls at
+		// Overrides the field default of 1; anything spawned before CalculateHardness runs falls at
 		// half speed.
 		Hardness = 0.5f;
 
@@ -181,7 +181,7 @@ public class MainScript : MonoBehaviour {
 	/// + 1 is never negative, so the roots stay real; Score 15 gives about 1.77. From 100 on, the
 	/// value swings between 2.75 and 3.75, changing only every 3 points.
 	/// </summary>
-	public void CalculateHarness(){
+	public void CalculateHardness(){
 		if (Score > 0) {
 			if (Score < 100) {
 				Hardness = Mathf.Sqrt (((Score + 5)/10)+(Mathf.Sqrt(Mathf.Sqrt (Mathf.Sin (Score)+1))));

@@ -209,28 +209,28 @@ public class TapToFlipController : MonoBehaviour
     }
 
     /// <summary>
-    /// The On/Of pair reschedules each other forever until cancelled, toggling HUD alpha every
+    /// The On/Off pair reschedules each other forever until cancelled, toggling HUD alpha every
     /// 0.125 s.
     /// </summary>
     void HudBlinkingTSOn() {
-        Invoke("HudBlinkingTSOf", 0.125f);
+        Invoke("HudBlinkingTSOff", 0.125f);
         UnityEngine.UI.Image tempColor = hudTimeShift.GetComponent<UnityEngine.UI.Image>();
         tempColor.color = tempColor.color - new Color(0, 0, 0, 1);
     }
 
-    void HudBlinkingTSOf() {
+    void HudBlinkingTSOff() {
         Invoke("HudBlinkingTSOn", 0.125f);
         UnityEngine.UI.Image tempColor = hudTimeShift.GetComponent<UnityEngine.UI.Image>();
         tempColor.color = tempColor.color + new Color(0, 0, 0, 1);
     }
 
     void HudBlinkingGOn() {
-        Invoke("HudBlinkingGOf", 0.25f);
+        Invoke("HudBlinkingGOff", 0.25f);
         UnityEngine.UI.Image tempColor = hudGhost.GetComponent<UnityEngine.UI.Image>();
         tempColor.color = tempColor.color - new Color(0, 0, 0, 1);
     }
 
-    void HudBlinkingGOf() {
+    void HudBlinkingGOff() {
         Invoke("HudBlinkingGOn", 0.25f);
         UnityEngine.UI.Image tempColor = hudGhost.GetComponent<UnityEngine.UI.Image>();
         tempColor.color = tempColor.color + new Color(0, 0, 0, 1);
@@ -307,7 +307,7 @@ public class TapToFlipController : MonoBehaviour
                     diamond.SetActive(false);
                     hasDiamond = false;
                     // Difficulty is recalculated only on diamond delivery, after Score is raised.
-                    gameController.GetComponent<MainScript>().CalculateHarness();
+                    gameController.GetComponent<MainScript>().CalculateHardness();
                 }
                 if (hasGem) {
                     myAudioSource.PlayOneShot(gemPlaceSound);
@@ -331,7 +331,7 @@ public class TapToFlipController : MonoBehaviour
 			Invoke("backToNormalScale",timeToShift/2);
             hudTimeShift.SetActive(true);
             CancelInvoke("HudBlinkingTSOn");
-            CancelInvoke("HudBlinkingTSOf");
+            CancelInvoke("HudBlinkingTSOff");
             Invoke("HudBlinkingTSOn",timeToShift/2 - 0.75f);
             Color tempColor = hudTimeShift.GetComponent<UnityEngine.UI.Image>().color;
             hudTimeShift.GetComponent<UnityEngine.UI.Image>().color = new Color(tempColor.r, tempColor.g, tempColor.b, 1f);
@@ -392,7 +392,7 @@ public class TapToFlipController : MonoBehaviour
             hudGhost.SetActive(true);
             Color tempColor = hudGhost.GetComponent<UnityEngine.UI.Image>().color;
             hudGhost.GetComponent<UnityEngine.UI.Image>().color = new Color(tempColor.r, tempColor.g, tempColor.b, 1f);
-            CancelInvoke("HudBlinkingGOf");
+            CancelInvoke("HudBlinkingGOff");
             CancelInvoke("HudBlinkingGOn");
 
             // Re-pickup restarts the ghost timer; HUD blinks for its last 1.5 s.

@@ -20,7 +20,7 @@ public class xmlReader : MonoBehaviour {
 	public TextAsset dictionary;
 	public string languageName;
     /// <summary>
-    /// Index into languges, in the order the &lt;language&gt; elements appear in the file. Awake
+    /// Index into languages, in the order the &lt;language&gt; elements appear in the file. Awake
     /// treats 0 as English and 1 as Russian.
     /// </summary>
     public int currentLanguage;
@@ -82,7 +82,7 @@ public class xmlReader : MonoBehaviour {
     /// <summary>
     /// One dictionary per &lt;language&gt; element, in document order.
     /// </summary>
-    List<Dictionary<string , string >> languges  = new List<Dictionary<string , string >>();
+    List<Dictionary<string , string >> languages  = new List<Dictionary<string , string >>();
    
 
 
@@ -107,7 +107,7 @@ public class xmlReader : MonoBehaviour {
             else { PlayerPrefs.SetInt("CurrentLanguage", 0); }
         }
         // A stored index at or above the number of <language> elements makes
-        // languges[currentLanguage] throw.
+        // languages[currentLanguage] throw.
         currentLanguage = PlayerPrefs.GetInt("CurrentLanguage");
 
 
@@ -153,30 +153,30 @@ public class xmlReader : MonoBehaviour {
     /// </summary>
     void AssignmentToValues() // Назначаем тексты на значения
     {
-        languges[currentLanguage].TryGetValue("Name", out languageName);
-        languges[currentLanguage].TryGetValue("Grab", out Grab);
-        languges[currentLanguage].TryGetValue("Top", out Top);
-        languges[currentLanguage].TryGetValue("Place", out Place);
-        languges[currentLanguage].TryGetValue("TapTip", out TapTip);
-        languges[currentLanguage].TryGetValue("Settings", out Settings);
-        languges[currentLanguage].TryGetValue("Shop", out Shop);
-        languges[currentLanguage].TryGetValue("Gift", out Gift);
-        languges[currentLanguage].TryGetValue("NextGift", out NextGift);
-        languges[currentLanguage].TryGetValue("Earn", out Earn);
-        languges[currentLanguage].TryGetValue("GetLook", out GetLook);
-        languges[currentLanguage].TryGetValue("BoxName", out BoxName);
-        languges[currentLanguage].TryGetValue("BoxDescription", out BoxDescription);
-        languges[currentLanguage].TryGetValue("AddBonusTip", out AddBonusTip);
-        languges[currentLanguage].TryGetValue("TimeShiftDescription", out TimeShiftDescription);
-        languges[currentLanguage].TryGetValue("BombDescription", out BombDescription);
-        languges[currentLanguage].TryGetValue("GhostDescription", out GhostDescription);
-        languges[currentLanguage].TryGetValue("LifeDescription", out LifeDescription);
-        languges[currentLanguage].TryGetValue("AddBonusButton", out AddBonusButton);
-        languges[currentLanguage].TryGetValue("PressQuickly", out PressQuickly);
-        languges[currentLanguage].TryGetValue("ExtraBonusesTitle", out ExtraBonusesTitle);
-        languges[currentLanguage].TryGetValue("MainBonusesTitle", out MainBonusesTitle);
-        languges[currentLanguage].TryGetValue("Lang", out lang);
-        languges[currentLanguage].TryGetValue("Sound", out Sound);
+        languages[currentLanguage].TryGetValue("Name", out languageName);
+        languages[currentLanguage].TryGetValue("Grab", out Grab);
+        languages[currentLanguage].TryGetValue("Top", out Top);
+        languages[currentLanguage].TryGetValue("Place", out Place);
+        languages[currentLanguage].TryGetValue("TapTip", out TapTip);
+        languages[currentLanguage].TryGetValue("Settings", out Settings);
+        languages[currentLanguage].TryGetValue("Shop", out Shop);
+        languages[currentLanguage].TryGetValue("Gift", out Gift);
+        languages[currentLanguage].TryGetValue("NextGift", out NextGift);
+        languages[currentLanguage].TryGetValue("Earn", out Earn);
+        languages[currentLanguage].TryGetValue("GetLook", out GetLook);
+        languages[currentLanguage].TryGetValue("BoxName", out BoxName);
+        languages[currentLanguage].TryGetValue("BoxDescription", out BoxDescription);
+        languages[currentLanguage].TryGetValue("AddBonusTip", out AddBonusTip);
+        languages[currentLanguage].TryGetValue("TimeShiftDescription", out TimeShiftDescription);
+        languages[currentLanguage].TryGetValue("BombDescription", out BombDescription);
+        languages[currentLanguage].TryGetValue("GhostDescription", out GhostDescription);
+        languages[currentLanguage].TryGetValue("LifeDescription", out LifeDescription);
+        languages[currentLanguage].TryGetValue("AddBonusButton", out AddBonusButton);
+        languages[currentLanguage].TryGetValue("PressQuickly", out PressQuickly);
+        languages[currentLanguage].TryGetValue("ExtraBonusesTitle", out ExtraBonusesTitle);
+        languages[currentLanguage].TryGetValue("MainBonusesTitle", out MainBonusesTitle);
+        languages[currentLanguage].TryGetValue("Lang", out lang);
+        languages[currentLanguage].TryGetValue("Sound", out Sound);
         // The flag is raised before the texts are pushed, so it only means the fields are filled.
         valuesReady = true;
         AssignmentToTextObj();
@@ -229,7 +229,7 @@ public class xmlReader : MonoBehaviour {
                 if (lang.Name == "MainBonusesTitle") { obj.Add(lang.Name, lang.InnerText); }
                 if (lang.Name == "Sound") { obj.Add(lang.Name, lang.InnerText); }
             }
-            languges.Add(obj);
+            languages.Add(obj);
         }
 
         // This runs only after every language is parsed, so any index in range is available.

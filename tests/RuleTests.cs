@@ -15,13 +15,13 @@ public class RuleTests : Play {
 	[Fact]
 	public void Hardness_grows_below_score_100_and_swings_from_100 () {
 		Start ();
-		Main.CalculateHarness ();
+		Main.CalculateHardness ();
 		Assert.Equal (0.5f, Main.Hardness);
 		Main.Score = 15;
-		Main.CalculateHarness ();
+		Main.CalculateHardness ();
 		Assert.Equal (1.770f, Main.Hardness, 3);
 		Main.Score = 106;
-		Main.CalculateHarness ();
+		Main.CalculateHardness ();
 		Assert.Equal (Mathf.Sin (2) / 2 + 3.25f, Main.Hardness, 4);
 	}
 
