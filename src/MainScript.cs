@@ -109,7 +109,7 @@ public class MainScript : MonoBehaviour {
 		// last score.
 		if (playerObject.GetComponent<TapToFlipController> ().enabled) {
 			if (uiScores.GetComponent<Text> ().text != Score.ToString ()) {
-				uiScores.GetComponent<Text> ().text = (Score).ToString ();
+				uiScores.GetComponent<Text> ().text = Score.ToString ();
 			}
 		}
 		if (uiGems.GetComponent<Text> ().text != gems.ToString ()) {
@@ -262,9 +262,9 @@ public class MainScript : MonoBehaviour {
 
 	public void MegaGem(){
 		// The mega gem lasts 5.5–9.5 s; megaGemTimer drives the countdown text.
-		float timebeegem = Random.Range (5.5f, 9.5f);
-		Invoke ("StopMegaGem", timebeegem);
-		megaGemTimer = Time.time + timebeegem;
+		float megaGemTime = Random.Range (5.5f, 9.5f);
+		Invoke ("StopMegaGem", megaGemTime);
+		megaGemTimer = Time.time + megaGemTime;
 	}
 
 	void StopMegaGem (){
@@ -280,13 +280,13 @@ public class MainScript : MonoBehaviour {
 
 		// The interval doubles after each gift and resets once it exceeds 54000 s, but the wait
 		// uses the old value: 300, 600, ..., 76800, then 300 again.
-		int temp=SPlayerPrefs.GetInt ("GiftTimeScale");
-		if (temp > 300 * 180) {
+		int giftTimeScale=SPlayerPrefs.GetInt ("GiftTimeScale");
+		if (giftTimeScale > 300 * 180) {
 			SPlayerPrefs.SetInt ("GiftTimeScale", 300);
 		} else {
-			SPlayerPrefs.SetInt ("GiftTimeScale", temp*2);
+			SPlayerPrefs.SetInt ("GiftTimeScale", giftTimeScale*2);
 		}
-		SPlayerPrefs.SetInt ("NextGiftWillBeAt", (int)(System.DateTime.UtcNow - new System.DateTime (2015, 1, 1)).TotalSeconds + temp);
+		SPlayerPrefs.SetInt ("NextGiftWillBeAt", (int)(System.DateTime.UtcNow - new System.DateTime (2015, 1, 1)).TotalSeconds + giftTimeScale);
 		uiMegaGemDialog.SetActive (false);
 		GUImenu ("Game Over");
 		if (SPlayerPrefs.GetInt ("Gems") >= storeObj.GetComponent<Store2> ().priceLife) {
@@ -442,7 +442,7 @@ public class MainScript : MonoBehaviour {
 	/// <summary>
 	/// Integer Random.Range excludes its max, so this returns 1 to rollRange inclusive.
 	/// </summary>
-	public int Roll(int rollRange){ //try get Range(1,rollRange)
+	public int Roll(int rollRange){
 		return Random.Range (1, rollRange+1);
 	}
 	void OnTriggerEnter2D(Collider2D coll){

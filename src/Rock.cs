@@ -36,14 +36,13 @@ public class Rock : MonoBehaviour {
 			myAnimator.SetBool ("Breaked", true);
 			GetComponent<CircleCollider2D> ().enabled = false;
 			// Roll(100) returns 1–100, so rolls 1–5 give each rock a 5% gem drop.
-			int temp = gameController.GetComponent<MainScript> ().Roll (100);
-			if (temp > 0 && temp <= 5) {
-				Vector3 posi = transform.position;
+			int dropRoll = gameController.GetComponent<MainScript> ().Roll (100);
+			if (dropRoll > 0 && dropRoll <= 5) {
 				// The allowed x band widens with the screen's aspect ratio.
-				if (Mathf.Abs (posi.x) < 29.333334f / 10 * Screen.width / Screen.height) {
-					GameObject t = Instantiate (gem, new Vector3 (transform.position.x, -3.679f, transform.position.z), Quaternion.identity) as GameObject;
-					t.GetComponent<Gem> ().spawnState = "Droped";
-					t.GetComponent<AudioSource> ().PlayOneShot (gemDropSound);
+				if (Mathf.Abs (transform.position.x) < 2.9333334f * Screen.width / Screen.height) {
+					GameObject droppedGem = Instantiate (gem, new Vector3 (transform.position.x, -3.679f, transform.position.z), Quaternion.identity);
+					droppedGem.GetComponent<Gem> ().spawnState = "Droped";
+					droppedGem.GetComponent<AudioSource> ().PlayOneShot (gemDropSound);
 				}
 			}
 		}

@@ -45,9 +45,9 @@ GameObject gameController;
                     Instantiate(life, transform.position, Quaternion.identity);
                 }
             } else if (rollToSpawn <= 10) { 
-				var foo = Instantiate(gem, transform.position, Quaternion.identity)as GameObject;
+				var spawnedGem = Instantiate(gem, transform.position, Quaternion.identity);
 				// Marks this gem as dropped from the sky, as opposed to one created elsewhere.
-				foo.GetComponent<Gem>().spawnState = "Spawned";
+				spawnedGem.GetComponent<Gem>().spawnState = "Spawned";
             } else {
                 Instantiate(rocksArray[Random.Range(0, rocksArray.GetLength(0))], transform.position, Quaternion.identity);
             }
@@ -57,6 +57,6 @@ GameObject gameController;
 		// Delay shrinks as Hardness and aspect ratio grow; only minSpawnTime is used, and the
 		// window is 0.11 s wide. With minSpawnTime 2, 16:9 and Hardness 1 it is 1 / 2.37 = 0.42 to
 		// 0.53 s.
-		Invoke("SpawnObj", Random.Range(0.5f * minSpawnTime / (1.3333334f * Screen.width / Screen.height * gameController.GetComponent<MainScript>().Hardness),0.5f * (minSpawnTime) / (1.3333334f * Screen.width/ Screen.height * gameController.GetComponent<MainScript>().Hardness) + 0.11f));
+		Invoke("SpawnObj", Random.Range(0.5f * minSpawnTime / (1.3333334f * Screen.width / Screen.height * gameController.GetComponent<MainScript>().Hardness),0.5f * minSpawnTime / (1.3333334f * Screen.width/ Screen.height * gameController.GetComponent<MainScript>().Hardness) + 0.11f));
 	}
 }

@@ -56,7 +56,7 @@ public class TapToFlipController : MonoBehaviour
 	/// player keeps a fixed pace while the world slows; 0.8 in slow motion, 2 while ghosted, 1
 	/// otherwise.
 	/// </summary>
-	float TS = 1f;
+	float playerTimeScale = 1f;
 	public int lifes = 1;
 
 	void OnApplicationFocus(bool state) {
@@ -113,9 +113,9 @@ public class TapToFlipController : MonoBehaviour
 
     void FixedUpdate() {
 		myAudioSource.pitch = Time.timeScale;
-		// With timeScale 0.5 and TS 0.8 the animator runs at 1.6, looking almost normal in real
-		// time.
-		myAnimator.speed = TS / Time.timeScale;
+		// With timeScale 0.5 and playerTimeScale 0.8 the animator runs at 1.6, looking almost
+		// normal in real time.
+		myAnimator.speed = playerTimeScale / Time.timeScale;
 		if (uiFlash.GetComponent<UnityEngine.UI.Image> ().color.a > 0 && !iAmGhost) {
 			// Fades a flash by 0.05 alpha per physics step; held while ghosted so the blue tint
 			// stays.
@@ -128,11 +128,11 @@ public class TapToFlipController : MonoBehaviour
 
         if (!isDead) {
             if (facingRight) {
-			    // Velocity is reset each step from facing, TS, timeScale and the square root of
-			    // Hardness; Hardness 4 doubles speed.
-			    myRigidBody.velocity = Vector3.right * maxSpeed * TS / Time.timeScale * -1 * Mathf.Pow (gameController.GetComponent<MainScript>().Hardness,0.5F);
+			    // Velocity is reset each step from facing, playerTimeScale, timeScale and the square
+			    // root of Hardness; Hardness 4 doubles speed.
+			    myRigidBody.velocity = Vector3.right * maxSpeed * playerTimeScale / Time.timeScale * -1 * Mathf.Pow (gameController.GetComponent<MainScript>().Hardness,0.5F);
             } else if (!facingRight) {
-			    myRigidBody.velocity = Vector3.right * maxSpeed * TS / Time.timeScale * Mathf.Pow (gameController.GetComponent<MainScript>().Hardness,0.5F);
+			    myRigidBody.velocity = Vector3.right * maxSpeed * playerTimeScale / Time.timeScale * Mathf.Pow (gameController.GetComponent<MainScript>().Hardness,0.5F);
             }
         }
 
@@ -170,14 +170,14 @@ public class TapToFlipController : MonoBehaviour
 	void backToNormalScale() {
 		Time.timeScale = 1;
 		myAudioSource.PlayOneShot(slowUpSound);
-		TS = 1f;
+		playerTimeScale = 1f;
 		slowMo = false;
 		hudTimeShift.SetActive (false);
 	}
 
     void DisGhostMe() {
         iAmGhost = false;
-		TS = 1f;
+		playerTimeScale = 1f;
         Color tempColor = gameObject.GetComponent<SpriteRenderer>().color;
         gameObject.GetComponent<SpriteRenderer>().color = new Color(tempColor.r, tempColor.g, tempColor.b, 1f);
         hudGhost.SetActive(false);
@@ -214,26 +214,26 @@ public class TapToFlipController : MonoBehaviour
     /// </summary>
     void HudBlinkingTSOn() {
         Invoke("HudBlinkingTSOff", 0.125f);
-        UnityEngine.UI.Image tempColor = hudTimeShift.GetComponent<UnityEngine.UI.Image>();
-        tempColor.color = tempColor.color - new Color(0, 0, 0, 1);
+        UnityEngine.UI.Image hudImage = hudTimeShift.GetComponent<UnityEngine.UI.Image>();
+        hudImage.color = hudImage.color - new Color(0, 0, 0, 1);
     }
 
     void HudBlinkingTSOff() {
         Invoke("HudBlinkingTSOn", 0.125f);
-        UnityEngine.UI.Image tempColor = hudTimeShift.GetComponent<UnityEngine.UI.Image>();
-        tempColor.color = tempColor.color + new Color(0, 0, 0, 1);
+        UnityEngine.UI.Image hudImage = hudTimeShift.GetComponent<UnityEngine.UI.Image>();
+        hudImage.color = hudImage.color + new Color(0, 0, 0, 1);
     }
 
     void HudBlinkingGOn() {
         Invoke("HudBlinkingGOff", 0.25f);
-        UnityEngine.UI.Image tempColor = hudGhost.GetComponent<UnityEngine.UI.Image>();
-        tempColor.color = tempColor.color - new Color(0, 0, 0, 1);
+        UnityEngine.UI.Image hudImage = hudGhost.GetComponent<UnityEngine.UI.Image>();
+        hudImage.color = hudImage.color - new Color(0, 0, 0, 1);
     }
 
     void HudBlinkingGOff() {
         Invoke("HudBlinkingGOn", 0.25f);
-        UnityEngine.UI.Image tempColor = hudGhost.GetComponent<UnityEngine.UI.Image>();
-        tempColor.color = tempColor.color + new Color(0, 0, 0, 1);
+        UnityEngine.UI.Image hudImage = hudGhost.GetComponent<UnityEngine.UI.Image>();
+        hudImage.color = hudImage.color + new Color(0, 0, 0, 1);
     }
 
     void OnTriggerEnter2D(Collider2D coll) {
@@ -265,23 +265,23 @@ public class TapToFlipController : MonoBehaviour
 				hurts = true;
 				// Blinks three times over 1 s; hurts clears at the same moment as the final
 				// restore, granting one second of invulnerability.
-				float tempTimeForBlinkingR = 0.2f;
+				float blinkTime = 0.2f;
 				ItHurts();
-				Invoke("ItHurtsRestore",tempTimeForBlinkingR);
-				Invoke("ItHurts",2*tempTimeForBlinkingR);
-				Invoke("ItHurtsRestore",3*tempTimeForBlinkingR);
-				Invoke("ItHurts",4*tempTimeForBlinkingR);
-				Invoke("ItHurtsRestore",5*tempTimeForBlinkingR);
-				Invoke("ItHurtsReady",5*tempTimeForBlinkingR);
+				Invoke("ItHurtsRestore",blinkTime);
+				Invoke("ItHurts",2*blinkTime);
+				Invoke("ItHurtsRestore",3*blinkTime);
+				Invoke("ItHurts",4*blinkTime);
+				Invoke("ItHurtsRestore",5*blinkTime);
+				Invoke("ItHurtsReady",5*blinkTime);
 
 			}
         }
 
         if (coll.tag == "Grab" && !hasDiamond && !hurts) {
-            int linkRoll = (gameController.GetComponent<MainScript>().Roll(100));
+            int grabRoll = gameController.GetComponent<MainScript>().Roll(100);
             // Roll 1-9 (9%) yields a gem instead of a diamond, and only once Score exceeds a
             // random 3-5.
-            if (linkRoll > 0 && linkRoll < 10 && gameController.GetComponent<MainScript>().Score > UnityEngine.Random.Range(3,6) && !hasGem && !hasDiamond) {
+            if (grabRoll > 0 && grabRoll < 10 && gameController.GetComponent<MainScript>().Score > UnityEngine.Random.Range(3,6) && !hasGem && !hasDiamond) {
                 hasGem = true;
                 gem.SetActive(true);
                 myAudioSource.PlayOneShot(gemGrabSound);
@@ -322,7 +322,7 @@ public class TapToFlipController : MonoBehaviour
             slowMo = true;
             // Picking another time shifter restarts the timer rather than stacking.
             CancelInvoke("backToNormalScale");
-			TS = 0.8f;
+			playerTimeScale = 0.8f;
 			// Real durations are halved by the slowed clock, hence timeToShift/2; blinking starts
 			// 0.75 s before the end.
 			Time.timeScale = 0.5f;
@@ -399,7 +399,7 @@ public class TapToFlipController : MonoBehaviour
             CancelInvoke("DisGhostMe");
             Invoke("HudBlinkingGOn",timeToBeGhost - 1.5f);
             iAmGhost = true;
-			TS = 2f;
+			playerTimeScale = 2f;
             Invoke("DisGhostMe",timeToBeGhost);
 
             Color tempColor2 = gameObject.GetComponent<SpriteRenderer>().color;
